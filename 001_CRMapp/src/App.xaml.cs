@@ -5,7 +5,6 @@ using System.Windows.Input;
 using System.Windows.Navigation;
 using Microsoft.Phone.Controls;
 using Microsoft.Phone.Shell;
-using CRMapp.Resources;
 using System.Windows.Data;
 using System.Windows.Controls;
 

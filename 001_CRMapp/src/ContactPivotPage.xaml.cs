@@ -113,12 +113,10 @@ namespace CRMapp
 
         private void ApplicationBarDeleteButton_Click(object sender, EventArgs e)
         {
-            // Only the contact row is deleted here. Leads and activities that point at it are not
-            // touched in this path.
+            // The contact goes together with its leads and their activities.
             if (MessageBox.Show("Really delete this Contact?", "Confirm Deletion", MessageBoxButton.OKCancel) == MessageBoxResult.OK)
             {
-                db.Contacts.DeleteOnSubmit((Contact)this.DataContext);
-                db.SubmitChanges();
+                DeleteContact();
 
                 // Returns to the previous page after the delete is submitted, so this deleted
                 // contact is not shown again.

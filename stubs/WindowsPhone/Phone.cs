@@ -96,20 +96,14 @@ namespace Microsoft.Phone.Shell
         public Uri IconUri { get; set; }
         public event EventHandler Click;
 
-        internal void RaiseClick()
-        {
-            Click?.Invoke(this, EventArgs.Empty);
-        }
+        internal void RaiseClick() => Click?.Invoke(this, EventArgs.Empty);
     }
 
     public enum IdleDetectionMode { Enabled, Disabled }
 
     public class PhoneApplicationService
     {
-        public PhoneApplicationService()
-        {
-            Current = this;
-        }
+        public PhoneApplicationService() => Current = this;
 
         public static PhoneApplicationService Current { get; private set; }
         public IdleDetectionMode UserIdleDetectionMode { get; set; }
@@ -118,15 +112,9 @@ namespace Microsoft.Phone.Shell
         public event EventHandler<DeactivatedEventArgs> Deactivated;
         public event EventHandler<ClosingEventArgs> Closing;
 
-        internal void Launch()
-        {
-            Launching?.Invoke(this, new LaunchingEventArgs());
-        }
+        internal void Launch() => Launching?.Invoke(this, new LaunchingEventArgs());
 
-        internal void Close()
-        {
-            Closing?.Invoke(this, new ClosingEventArgs());
-        }
+        internal void Close() => Closing?.Invoke(this, new ClosingEventArgs());
     }
 
     public class LaunchingEventArgs : EventArgs { }
@@ -151,10 +139,7 @@ namespace Microsoft.Phone.Scheduler
 
         protected abstract void OnInvoke(ScheduledTask task);
 
-        protected void NotifyComplete()
-        {
-            completed = true;
-        }
+        protected void NotifyComplete() => completed = true;
 
         // Runs the agent once, as the phone's scheduler does, and tells whether it reported completion.
         internal bool Run(ScheduledTask task)

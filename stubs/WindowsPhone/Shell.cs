@@ -14,10 +14,7 @@ namespace Microsoft.Phone.Shell
 {
     public static class PhoneShell
     {
-        public static int Main(string[] args)
-        {
-            return Run(args, Console.In);
-        }
+        public static int Main(string[] args) => Run(args, Console.In);
 
         // args: the part's assembly, then the start page. Actions: tap NAME, type NAME TEXT, pick NAME N,
         // answer ok|cancel, back, show.
@@ -74,7 +71,7 @@ namespace Microsoft.Phone.Shell
                             break;
                         case "show":
                             Console.WriteLine(page.GetType().Name + ": " + Describe(page.DataContext));
-                            foreach (var e in page.Descendants().Where(e => e.Name != null))
+                            foreach (var e in page.Descendants().Where(e => e.Name != null && (e is ListBox || e is TextBox || e is TextBlock)))
                                 Console.WriteLine("  " + e.Name + ": " + (e is ListBox list ? string.Join(" | ", list.ItemsSource?.Cast<object>().Select(Describe) ?? new string[0])
                                     : Describe(e.GetType().GetProperty("Text")?.GetValue(e))));
                             break;

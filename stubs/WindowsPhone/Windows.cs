@@ -13,10 +13,7 @@ namespace System.Windows
 {
     public class Application
     {
-        public Application()
-        {
-            Current = this;
-        }
+        public Application() => Current = this;
 
         public static Application Current { get; private set; }
         public FrameworkElement RootVisual { get; set; }
@@ -24,10 +21,7 @@ namespace System.Windows
         public IList ApplicationLifetimeObjects { get; } = new ArrayList();
         public event EventHandler<ApplicationUnhandledExceptionEventArgs> UnhandledException;
 
-        protected void InitializeComponent()
-        {
-            Xaml.Load(this);
-        }
+        protected void InitializeComponent() => Xaml.Load(this);
 
         internal bool Handle(Exception e)
         {
@@ -75,10 +69,7 @@ namespace System.Windows
         // Work posted from other threads; the shell runs it on its own thread.
         internal static readonly BlockingCollection<Action> Queue = new BlockingCollection<Action>();
 
-        public void BeginInvoke(Action a)
-        {
-            Queue.Add(a);
-        }
+        public void BeginInvoke(Action a) => Queue.Add(a);
     }
 
     public class DependencyProperty
@@ -122,20 +113,11 @@ namespace System.Windows
             return Children.SelectMany(c => new[] { c }.Concat(c.Descendants()));
         }
 
-        public object FindName(string name)
-        {
-            return Descendants().FirstOrDefault(e => e.Name == name);
-        }
+        public object FindName(string name) => Descendants().FirstOrDefault(e => e.Name == name);
 
-        public BindingExpression GetBindingExpression(DependencyProperty dp)
-        {
-            return Bindings.Find(b => b.Property.Name == dp.Name);
-        }
+        public BindingExpression GetBindingExpression(DependencyProperty dp) => Bindings.Find(b => b.Property.Name == dp.Name);
 
-        protected void InitializeComponent()
-        {
-            Xaml.Load(this);
-        }
+        protected void InitializeComponent() => Xaml.Load(this);
 
         internal void RaiseTap()
         {
@@ -217,10 +199,7 @@ namespace System.Windows.Data
             Property.SetValue(Target, Property.PropertyType == typeof(string) ? value?.ToString() : value);
         }
 
-        public void UpdateSource()
-        {
-            SourceProperty?.SetValue(Target.DataContext, Convert.ChangeType(Property.GetValue(Target), SourceProperty.PropertyType));
-        }
+        public void UpdateSource() => SourceProperty?.SetValue(Target.DataContext, Convert.ChangeType(Property.GetValue(Target), SourceProperty.PropertyType));
     }
 }
 
@@ -230,10 +209,7 @@ namespace System.Windows.Input
     {
         internal static object Focused;
 
-        public static object GetFocusedElement()
-        {
-            return Focused;
-        }
+        public static object GetFocusedElement() => Focused;
     }
 
     public class MouseButtonEventArgs : EventArgs { }
@@ -247,15 +223,9 @@ namespace System.Windows.Navigation
     {
         internal PhoneApplicationFrame Frame;
 
-        public bool Navigate(Uri source)
-        {
-            return Frame.Navigate(source);
-        }
+        public bool Navigate(Uri source) => Frame.Navigate(source);
 
-        public void GoBack()
-        {
-            Frame.GoBack();
-        }
+        public void GoBack() => Frame.GoBack();
     }
 
     public class NavigationContext

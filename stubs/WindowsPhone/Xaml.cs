@@ -71,7 +71,7 @@ namespace System.Windows
                 var p = type.GetProperty(name);
                 if (e != null)
                     e.AddEventHandler(obj, Delegate.CreateDelegate(e.EventHandlerType, root, value));
-                else if (value.StartsWith("{Binding") && obj is FrameworkElement element)
+                else if (value.StartsWith("{Binding") && p != null && obj is FrameworkElement element)
                 {
                     string path = value.Trim('{', '}').Substring(7).Split(',')[0].Trim().Replace("Path=", "");
                     element.Bindings.Add(new BindingExpression { Target = element, Property = p, Path = path == "" ? null : path, TwoWay = value.Contains("TwoWay") });
