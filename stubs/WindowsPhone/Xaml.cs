@@ -26,10 +26,10 @@ namespace System.Windows
             Fill(root, root, xaml);
         }
 
-        // Creates the page whose XAML lies at this path, or null when no part has one.
+        // Creates the page whose XAML lies at this path, in the app's own assembly first, or null when no part has one.
         internal static PhoneApplicationPage CreatePage(string path)
         {
-            foreach (var a in AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic))
+            foreach (var a in AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic).OrderBy(a => a != Application.Current.GetType().Assembly))
             {
                 var stream = a.GetManifestResourceStream(path);
                 if (stream == null)
