@@ -9,6 +9,8 @@ namespace Todo.Views
 {
 	public partial class PivotItemTaskAttachmentsView : UserControl
 	{
+		private ListBox listAttachments;
+
 		public PivotItemTaskAttachmentsView()
 		{
 			this.InitializeComponent();

@@ -32,6 +32,7 @@ namespace Microsoft.Phone.Controls
 
         public object Content { get; private set; }
         public bool CanGoBack => backStack.Count > 0;
+        public Uri CurrentSource => (Content as PhoneApplicationPage)?.Source;
         public event EventHandler<NavigationEventArgs> Navigated;
         public event EventHandler<NavigationFailedEventArgs> NavigationFailed;
 

@@ -89,7 +89,7 @@ namespace Microsoft.Phone.Shell
         // Runs one action, then what it posted to the dispatcher until nothing more comes, and shows the page.
         static bool Do(Application app, PhoneApplicationFrame frame, Action action)
         {
-            for (; action != null; Dispatcher.Queue.TryTake(out action, 500))
+            for (; action != null; Dispatcher.Queue.TryTake(out action, 1000))
             {
                 try
                 {
@@ -103,7 +103,7 @@ namespace Microsoft.Phone.Shell
                     return false;
                 }
             }
-            Console.WriteLine("page " + (frame.Content as PhoneApplicationPage)?.Source);
+            Console.WriteLine("page " + frame.CurrentSource);
             return true;
         }
 

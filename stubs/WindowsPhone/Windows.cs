@@ -195,7 +195,9 @@ namespace System.Windows.Data
 
         internal void Apply()
         {
-            object source = Target.DataContext, value = Path == null ? source : SourceProperty?.GetValue(source);
+            object value = Target.DataContext;
+            foreach (var name in (Path ?? "").Split(new[] { '.' }, StringSplitOptions.RemoveEmptyEntries))
+                value = value?.GetType().GetProperty(name)?.GetValue(value);
             Property.SetValue(Target, Property.PropertyType == typeof(string) ? value?.ToString() : value);
         }
 

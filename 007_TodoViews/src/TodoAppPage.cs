@@ -1,0 +1,8 @@
+using Microsoft.Phone.Controls;
+
+namespace Todo.Views
+{
+    public class TodoAppPage : PhoneApplicationPage
+    {
+    }
+}
