@@ -12,146 +12,146 @@ using Microsoft.Phone.Shell;
 
 namespace Microsoft.Phone.Controls
 {
-    public class PhoneApplicationPage : UserControl
-    {
-        internal Uri Source;
+	public class PhoneApplicationPage : UserControl
+	{
+		internal Uri Source;
 
-        public IDictionary<string, object> State { get; } = new Dictionary<string, object>();
-        public NavigationService NavigationService { get; internal set; }
-        public NavigationContext NavigationContext { get; internal set; }
-        public ApplicationBar ApplicationBar { get; set; }
+		public IDictionary<string, object> State { get; } = new Dictionary<string, object>();
+		public NavigationService NavigationService { get; internal set; }
+		public NavigationContext NavigationContext { get; internal set; }
+		public ApplicationBar ApplicationBar { get; set; }
 
-        protected internal virtual void OnNavigatedTo(NavigationEventArgs e) { }
+		protected internal virtual void OnNavigatedTo(NavigationEventArgs e) { }
 
-        protected internal virtual void OnNavigatedFrom(NavigationEventArgs e) { }
-    }
+		protected internal virtual void OnNavigatedFrom(NavigationEventArgs e) { }
+	}
 
-    public class PhoneApplicationFrame : FrameworkElement
-    {
-        readonly Stack<PhoneApplicationPage> backStack = new Stack<PhoneApplicationPage>();
+	public class PhoneApplicationFrame : FrameworkElement
+	{
+		readonly Stack<PhoneApplicationPage> backStack = new Stack<PhoneApplicationPage>();
 
-        public object Content { get; private set; }
-        public bool CanGoBack => backStack.Count > 0;
-        public Uri CurrentSource => (Content as PhoneApplicationPage)?.Source;
-        public event EventHandler<NavigationEventArgs> Navigated;
-        public event EventHandler<NavigationFailedEventArgs> NavigationFailed;
+		public object Content { get; private set; }
+		public bool CanGoBack => backStack.Count > 0;
+		public Uri CurrentSource => (Content as PhoneApplicationPage)?.Source;
+		public event EventHandler<NavigationEventArgs> Navigated;
+		public event EventHandler<NavigationFailedEventArgs> NavigationFailed;
 
-        // Finds the page whose XAML lies at the Uri's path and shows it with the Uri's query.
-        public bool Navigate(Uri source)
-        {
-            string[] parts = source.OriginalString.Split('?');
-            var page = Xaml.CreatePage(parts[0].TrimStart('/'));
-            if (page == null)
-            {
-                NavigationFailed?.Invoke(this, new NavigationFailedEventArgs { Uri = source });
-                return false;
-            }
-            page.Source = source;
-            page.NavigationService = new NavigationService { Frame = this };
-            page.NavigationContext = new NavigationContext
-            {
-                QueryString = parts.Skip(1).SelectMany(q => q.Split('&')).Select(p => p.Split('='))
-                    .ToDictionary(p => p[0], p => Uri.UnescapeDataString(p.Length > 1 ? p[1] : ""))
-            };
-            var current = Content as PhoneApplicationPage;
-            if (current != null)
-            {
-                current.OnNavigatedFrom(new NavigationEventArgs { Uri = source, Content = page });
-                backStack.Push(current);
-            }
-            Show(page);
-            return true;
-        }
+		// Finds the page whose XAML lies at the Uri's path and shows it with the Uri's query.
+		public bool Navigate(Uri source)
+		{
+			string[] parts = source.OriginalString.Split('?');
+			var page = Xaml.CreatePage(parts[0].TrimStart('/'));
+			if (page == null)
+			{
+				NavigationFailed?.Invoke(this, new NavigationFailedEventArgs { Uri = source });
+				return false;
+			}
+			page.Source = source;
+			page.NavigationService = new NavigationService { Frame = this };
+			page.NavigationContext = new NavigationContext
+			{
+				QueryString = parts.Skip(1).SelectMany(q => q.Split('&')).Select(p => p.Split('='))
+					.ToDictionary(p => p[0], p => Uri.UnescapeDataString(p.Length > 1 ? p[1] : ""))
+			};
+			var current = Content as PhoneApplicationPage;
+			if (current != null)
+			{
+				current.OnNavigatedFrom(new NavigationEventArgs { Uri = source, Content = page });
+				backStack.Push(current);
+			}
+			Show(page);
+			return true;
+		}
 
-        public void GoBack()
-        {
-            var page = backStack.Pop();
-            ((PhoneApplicationPage)Content).OnNavigatedFrom(new NavigationEventArgs { Uri = page.Source, Content = page });
-            Show(page);
-        }
+		public void GoBack()
+		{
+			var page = backStack.Pop();
+			((PhoneApplicationPage)Content).OnNavigatedFrom(new NavigationEventArgs { Uri = page.Source, Content = page });
+			Show(page);
+		}
 
-        void Show(PhoneApplicationPage page)
-        {
-            Content = page;
-            var e = new NavigationEventArgs { Uri = page.Source, Content = page };
-            page.OnNavigatedTo(e);
-            Navigated?.Invoke(this, e);
-        }
-    }
+		void Show(PhoneApplicationPage page)
+		{
+			Content = page;
+			var e = new NavigationEventArgs { Uri = page.Source, Content = page };
+			page.OnNavigatedTo(e);
+			Navigated?.Invoke(this, e);
+		}
+	}
 
-    public class Pivot : FrameworkElement { }
+	public class Pivot : FrameworkElement { }
 
-    public class PivotItem : FrameworkElement { }
+	public class PivotItem : FrameworkElement { }
 }
 
 namespace Microsoft.Phone.Shell
 {
-    public class ApplicationBar
-    {
-        public IList Buttons { get; } = new ArrayList();
-    }
+	public class ApplicationBar
+	{
+		public IList Buttons { get; } = new ArrayList();
+	}
 
-    public class ApplicationBarIconButton
-    {
-        public string Text { get; set; }
-        public Uri IconUri { get; set; }
-        public event EventHandler Click;
+	public class ApplicationBarIconButton
+	{
+		public string Text { get; set; }
+		public Uri IconUri { get; set; }
+		public event EventHandler Click;
 
-        internal void RaiseClick() => Click?.Invoke(this, EventArgs.Empty);
-    }
+		internal void RaiseClick() => Click?.Invoke(this, EventArgs.Empty);
+	}
 
-    public enum IdleDetectionMode { Enabled, Disabled }
+	public enum IdleDetectionMode { Enabled, Disabled }
 
-    public class PhoneApplicationService
-    {
-        public PhoneApplicationService() => Current = this;
+	public class PhoneApplicationService
+	{
+		public PhoneApplicationService() => Current = this;
 
-        public static PhoneApplicationService Current { get; private set; }
-        public IdleDetectionMode UserIdleDetectionMode { get; set; }
-        public event EventHandler<LaunchingEventArgs> Launching;
-        public event EventHandler<ActivatedEventArgs> Activated;
-        public event EventHandler<DeactivatedEventArgs> Deactivated;
-        public event EventHandler<ClosingEventArgs> Closing;
+		public static PhoneApplicationService Current { get; private set; }
+		public IdleDetectionMode UserIdleDetectionMode { get; set; }
+		public event EventHandler<LaunchingEventArgs> Launching;
+		public event EventHandler<ActivatedEventArgs> Activated;
+		public event EventHandler<DeactivatedEventArgs> Deactivated;
+		public event EventHandler<ClosingEventArgs> Closing;
 
-        internal void Launch() => Launching?.Invoke(this, new LaunchingEventArgs());
+		internal void Launch() => Launching?.Invoke(this, new LaunchingEventArgs());
 
-        internal void Close() => Closing?.Invoke(this, new ClosingEventArgs());
-    }
+		internal void Close() => Closing?.Invoke(this, new ClosingEventArgs());
+	}
 
-    public class LaunchingEventArgs : EventArgs { }
+	public class LaunchingEventArgs : EventArgs { }
 
-    public class ActivatedEventArgs : EventArgs { }
+	public class ActivatedEventArgs : EventArgs { }
 
-    public class DeactivatedEventArgs : EventArgs { }
+	public class DeactivatedEventArgs : EventArgs { }
 
-    public class ClosingEventArgs : EventArgs { }
+	public class ClosingEventArgs : EventArgs { }
 }
 
 namespace Microsoft.Phone.Scheduler
 {
-    public class ScheduledTask
-    {
-        public string Name { get; internal set; }
-    }
+	public class ScheduledTask
+	{
+		public string Name { get; internal set; }
+	}
 
-    public abstract class ScheduledTaskAgent
-    {
-        bool completed;
+	public abstract class ScheduledTaskAgent
+	{
+		bool completed;
 
-        protected abstract void OnInvoke(ScheduledTask task);
+		protected abstract void OnInvoke(ScheduledTask task);
 
-        protected void NotifyComplete() => completed = true;
+		protected void NotifyComplete() => completed = true;
 
-        // Runs the agent once, as the phone's scheduler does, and tells whether it reported completion.
-        internal bool Run(ScheduledTask task)
-        {
-            OnInvoke(task);
-            return completed;
-        }
-    }
+		// Runs the agent once, as the phone's scheduler does, and tells whether it reported completion.
+		internal bool Run(ScheduledTask task)
+		{
+			OnInvoke(task);
+			return completed;
+		}
+	}
 }
 
 namespace Microsoft.Phone.Tasks
 {
-    public class PhoneCallTask { }
+	public class PhoneCallTask { }
 }
