@@ -1,21 +1,11 @@
 using System;
 using System.Diagnostics;
-using System.IO;
 using Xunit;
 
 public class ODataSampleTests : IDisposable
 {
 	// The Northwind replacement, started fresh from its data file for each test.
-	readonly Process service = Process.Start(new ProcessStartInfo("mono", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Northwind.exe"))
-	{
-		UseShellExecute = false,
-		RedirectStandardOutput = true
-	});
-
-	public ODataSampleTests()
-	{
-		service.StandardOutput.ReadLine();
-	}
+	readonly Process service = PhoneShellTests.StartService("Northwind.exe");
 
 	public void Dispose()
 	{

@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using Microsoft.Phone.Shell;
 using Xunit;
@@ -22,6 +23,19 @@ public class PhoneShellTests
 			Console.SetOut(console);
 		}
 		return output.ToString();
+	}
+
+	// Starts one of the service replacements in bin/ and waits until it says it listens.
+	internal static Process StartService(string exe)
+	{
+		var service = Process.Start(new ProcessStartInfo("mono", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, exe))
+		{
+			UseShellExecute = false,
+			RedirectStandardInput = true,
+			RedirectStandardOutput = true
+		});
+		service.StandardOutput.ReadLine();
+		return service;
 	}
 
 	[Fact]
