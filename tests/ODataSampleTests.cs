@@ -23,6 +23,7 @@ public class ODataSampleTests : IDisposable
 	{
 		string output = PhoneShellTests.Run("pick CustomersList 1\ntype ContactNameText Ana T.\ntype PhoneText 555-0000\ntap save", "ODataSample.dll");
 		Assert.EndsWith("page /MainPage.xaml\napp closed\n", output.Replace("\r", ""));
+		service.StandardOutput.ReadLine();
 		Assert.Equal("Customers('ANATR').ContactName: Ana Trujillo -> Ana T.", service.StandardOutput.ReadLine());
 		Assert.Equal("Customers('ANATR').Phone: (5) 555-4729 -> 555-0000", service.StandardOutput.ReadLine());
 		Assert.Contains("ContactName=Ana T., Phone=555-0000", PhoneShellTests.Run("show", "ODataSample.dll"));

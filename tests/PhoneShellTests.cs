@@ -25,16 +25,16 @@ public class PhoneShellTests
 		return output.ToString();
 	}
 
-	// Starts one of the service replacements in bin/ and waits until it says it listens.
-	internal static Process StartService(string exe)
+	// Starts one of the service replacements in bin/ and waits until it says it listens (its first line).
+	internal static Process StartService(string exe, string arguments = "")
 	{
-		var service = Process.Start(new ProcessStartInfo("mono", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, exe))
+		var service = Process.Start(new ProcessStartInfo("mono", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, exe) + " " + arguments)
 		{
 			UseShellExecute = false,
 			RedirectStandardInput = true,
 			RedirectStandardOutput = true
 		});
-		service.StandardOutput.ReadLine();
+		service.StandardOutput.Peek();
 		return service;
 	}
 

@@ -21,6 +21,7 @@ namespace MyPushNotificationWCFServiceWebRole
 
             // Use the Local Storage resource for Trace Logs
             config.Directories.DataSources.Add(AzureLocalStorageTraceListener.GetLogDirectory());
+            DiagnosticMonitor.Start("Microsoft.WindowsAzure.Plugins.Diagnostics.ConnectionString", config);
 
             return base.OnStart();
         }       
