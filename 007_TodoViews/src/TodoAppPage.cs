@@ -2,7 +2,7 @@ using Microsoft.Phone.Controls;
 
 namespace Todo.Views
 {
-    public class TodoAppPage : PhoneApplicationPage
-    {
-    }
+	public class TodoAppPage : PhoneApplicationPage
+	{
+	}
 }

@@ -1,5 +1,4 @@
-// Plain stand-in for the Windows Azure role host: the members the web role calls (RoleEntryPoint,
-// RoleEnvironment's local storage, DiagnosticMonitor), and AzureHost, which starts a role as Azure would.
+// Plain stand-in for the Windows Azure role host and the members the web role calls.
 using System;
 using System.Collections.Generic;
 using System.Configuration;
@@ -94,7 +93,6 @@ public static class AzureHost
 		}
 	}
 
-	// What the host shows goes to the console and to the role's trace listeners.
 	internal static void Show(string text)
 	{
 		Console.WriteLine(text);

@@ -1,5 +1,4 @@
-// Small working replacement for the Bing Maps geocode service: a WCF service with the same contract name,
-// namespace and actions, geocoding from the places of Places.txt (name, latitude, longitude).
+// Small working replacement for the Bing Maps geocode service, geocoding from Places.txt.
 using System;
 using System.Configuration;
 using System.Globalization;

@@ -1,5 +1,4 @@
-// Small working replacement for the Northwind OData service that ODataSample edits: serves the
-// Customers of Customers.txt as an Atom feed and applies the MERGEs of each $batch, printing each change.
+// Small working replacement for the Northwind OData service: Customers.txt as Atom, and each $batch's MERGEs.
 using System;
 using System.IO;
 using System.Linq;
@@ -32,10 +31,9 @@ static class Northwind
 			{
 				response.ContentType = "application/atom+xml;charset=utf-8";
 				answer = new XElement(Atom + "feed", new XAttribute(XNamespace.Xml + "base", root), new XAttribute(XNamespace.Xmlns + "d", D), new XAttribute(XNamespace.Xmlns + "m", M),
-					new XElement(Atom + "title", "Customers"), new XElement(Atom + "id", root + "Customers"), new XElement(Atom + "updated", DateTime.UtcNow),
+					new XElement(Atom + "id", root + "Customers"),
 					customers.Select(c => new XElement(Atom + "entry",
-						new XElement(Atom + "id", root + "Customers('" + c[0] + "')"), new XElement(Atom + "title"), new XElement(Atom + "updated", DateTime.UtcNow),
-						new XElement(Atom + "author", new XElement(Atom + "name")),
+						new XElement(Atom + "id", root + "Customers('" + c[0] + "')"),
 						new XElement(Atom + "link", new XAttribute("rel", "edit"), new XAttribute("title", "Customer"), new XAttribute("href", "Customers('" + c[0] + "')")),
 						new XElement(Atom + "category", new XAttribute("term", "NorthwindModel.Customer"), new XAttribute("scheme", "http://schemas.microsoft.com/ado/2007/08/dataservices/scheme")),
 						new XElement(Atom + "content", new XAttribute("type", "application/xml"),

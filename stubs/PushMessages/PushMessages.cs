@@ -1,5 +1,4 @@
-// Small working replacement for the push helper library: each message is POSTed to its channel URI
-// in the push notification service's form (raw bytes, or the toast or tile XML, with its headers).
+// Small working replacement for the push helper library: POSTs each message to its channel in MPNS form.
 using System;
 using System.Net;
 using System.Text;
@@ -14,7 +13,6 @@ namespace WindowsPhone.Recipes.Push.Messasges
 
 		internal abstract byte[] Payload();
 
-		// Target: "toast", "token" (tile) or null (raw); the class asks for immediate delivery.
 		internal abstract string Target { get; }
 
 		internal abstract int NotificationClass { get; }

@@ -1,5 +1,4 @@
-// Small receiver standing in for the push notification service and the phones: takes each POST on any
-// channel path of its port and prints the channel, the kind of notification and its content.
+// Small receiver standing in for the push notification service and the phones: prints each POST.
 using System;
 using System.IO;
 using System.Net;

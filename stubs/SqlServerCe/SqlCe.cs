@@ -1,5 +1,4 @@
-// Stand-in for SQL Server Compact 3.5 on the phone, as LINQ to SQL uses it: each call is passed on to
-// SQLite (Mono.Data.Sqlite), with the few statements SQLite does not take rewritten.
+// Stand-in for SQL Server Compact 3.5 under LINQ to SQL, passing each call on to SQLite.
 using System.Collections;
 using System.Data.Common;
 using System.IO;

@@ -1,5 +1,4 @@
-// Stand-in for the Windows Phone 7 SDK (Microsoft.Phone.*): pages, the navigation frame, the app bar,
-// the application service and scheduled agents, with only the members the parts call.
+// Stand-in for the Windows Phone 7 SDK (Microsoft.Phone.*): the members the parts call.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -36,7 +35,6 @@ namespace Microsoft.Phone.Controls
 		public event EventHandler<NavigationEventArgs> Navigated;
 		public event EventHandler<NavigationFailedEventArgs> NavigationFailed;
 
-		// Finds the page whose XAML lies at the Uri's path and shows it with the Uri's query.
 		public bool Navigate(Uri source)
 		{
 			string[] parts = source.OriginalString.Split('?');
@@ -142,7 +140,6 @@ namespace Microsoft.Phone.Scheduler
 
 		protected void NotifyComplete() => completed = true;
 
-		// Runs the agent once, as the phone's scheduler does, and tells whether it reported completion.
 		internal bool Run(ScheduledTask task)
 		{
 			OnInvoke(task);

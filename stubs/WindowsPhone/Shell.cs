@@ -1,5 +1,4 @@
-// The phone shell: stands in for the phone that starts a part's app (or runs its scheduled agent) and for
-// its user, whose actions it reads one a line, printing what the user would see after each.
+// The phone shell: starts a part's app (or runs its agent) and reads its user's actions one a line.
 using System;
 using System.IO;
 using System.Linq;
@@ -86,7 +85,7 @@ namespace Microsoft.Phone.Shell
 			return running ? 0 : 1;
 		}
 
-		// Runs one action, then what it posted to the dispatcher until nothing more comes, and shows the page.
+		// Runs one action, then what it posts to the dispatcher until a second passes with nothing.
 		static bool Do(Application app, PhoneApplicationFrame frame, Action action)
 		{
 			for (; action != null; Dispatcher.Queue.TryTake(out action, 1000))

@@ -1,5 +1,4 @@
-// Stand-in for the Silverlight runtime of Windows Phone 7 (System.Windows and the namespaces below it):
-// only the types and members the parts call, with the behaviour their code needs. Nothing is drawn.
+// Stand-in for Silverlight on Windows Phone 7 (System.Windows and below): the members the parts call.
 using System.Collections;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -66,7 +65,6 @@ namespace System.Windows
 
 	public class Dispatcher
 	{
-		// Work posted from other threads; the shell runs it on its own thread.
 		internal static readonly BlockingCollection<Action> Queue = new BlockingCollection<Action>();
 
 		public void BeginInvoke(Action a) => Queue.Add(a);
@@ -90,7 +88,6 @@ namespace System.Windows
 		public event EventHandler<GestureEventArgs> Tap;
 		public event EventHandler<MouseButtonEventArgs> MouseLeftButtonUp;
 
-		// Inherited from the parent until set here; setting it updates every binding below.
 		public object DataContext
 		{
 			get { return hasDataContext ? dataContext : Parent?.DataContext; }

@@ -1,6 +1,4 @@
-// Stand-in for Silverlight's XAML loader: builds the elements of a part's embedded .xaml, sets x:Name
-// fields, wires event attributes to the class's methods, sets literal properties and keeps {Binding}s.
-// Styles, fonts, layout and attached properties are ignored.
+// Stand-in for Silverlight's XAML loader: elements, x:Name fields, events, literal properties and {Binding}s.
 using System.Collections;
 using System.Globalization;
 using System.Linq;
@@ -16,7 +14,6 @@ namespace System.Windows
 	{
 		static readonly XNamespace X = "http://schemas.microsoft.com/winfx/2006/xaml";
 
-		// Loads the XAML whose x:Class is the object's class into it.
 		internal static void Load(object root)
 		{
 			var a = root.GetType().Assembly;
