@@ -51,7 +51,8 @@ namespace FarseerGames.FarseerPhysics
 				return;
 			float j = -(1 + Math.Max(a.RestitutionCoefficient, b.RestitutionCoefficient)) * closing / (ia + ib);
 			var tangent = new Vector2(-normal.Y, normal.X);
-			float f = MathHelper.Clamp(-Vector2.Dot(relative, tangent) / (ia + ib), -j * a.FrictionCoefficient * b.FrictionCoefficient, j * a.FrictionCoefficient * b.FrictionCoefficient);
+			float limit = j * a.FrictionCoefficient * b.FrictionCoefficient;
+			float f = MathHelper.Clamp(-Vector2.Dot(relative, tangent) / (ia + ib), -limit, limit);
 			var impulse = normal * j + tangent * f;
 			a.Body.LinearVelocity -= impulse * ia;
 			b.Body.LinearVelocity += impulse * ib;
