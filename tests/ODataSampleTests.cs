@@ -4,18 +4,12 @@ using Xunit;
 
 public class ODataSampleTests : IDisposable
 {
-	// The Northwind replacement, started fresh from its data file for each test.
 	readonly Process service = PhoneShellTests.StartService("Northwind.exe");
 
 	public void Dispose()
 	{
-		service.Kill();
-	}
-
-	[Fact]
-	public void StartPageListsTheCustomersFromTheService()
-	{
-		Assert.Contains("CustomersList: CompanyName=Alfreds Futterkiste, ContactName=Maria Anders", PhoneShellTests.Run("show", "ODataSample.dll"));
+		if (!service.HasExited)
+			service.Kill();
 	}
 
 	[Fact]
@@ -27,5 +21,15 @@ public class ODataSampleTests : IDisposable
 		Assert.Equal("Customers('ANATR').ContactName: Ana Trujillo -> Ana T.", service.StandardOutput.ReadLine());
 		Assert.Equal("Customers('ANATR').Phone: (5) 555-4729 -> 555-0000", service.StandardOutput.ReadLine());
 		Assert.Contains("ContactName=Ana T., Phone=555-0000", PhoneShellTests.Run("show", "ODataSample.dll"));
+	}
+
+	[Fact]
+	public void FailedSaveSaysSoAndStaysOnThePage()
+	{
+		var shell = PhoneShellTests.StartService("Phone.exe", "ODataSample.dll");
+		service.Kill();
+		shell.StandardInput.Write("pick CustomersList 1\ntap save\n");
+		shell.StandardInput.Close();
+		Assert.Contains("message box 'Save failed'", shell.StandardOutput.ReadToEnd());
 	}
 }

@@ -6,7 +6,6 @@ using System.ServiceModel;
 using MyPushNotificationWCFServiceWebRole;
 using Xunit;
 
-// The push receiver and the role, started once in the Azure stand-in for all the tests below.
 public class PushRole : IDisposable
 {
 	public readonly Process Receiver = PhoneShellTests.StartService("PushReceiver.exe");

@@ -58,7 +58,16 @@ namespace ODataSample
             Dispatcher.BeginInvoke(() =>
                 {
                     context = result.AsyncState as NorthwindEntities;
-                    NavigationService.GoBack();
+                    try
+                    {
+                        // Raises the error of a failed save.
+                        context.EndSaveChanges(result);
+                        NavigationService.GoBack();
+                    }
+                    catch (InvalidOperationException ex)
+                    {
+                        MessageBox.Show(ex.Message, "Save failed", MessageBoxButton.OK);
+                    }
                 });
         }
     }

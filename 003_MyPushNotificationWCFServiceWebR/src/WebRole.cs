@@ -43,54 +43,60 @@ namespace MyPushNotificationWCFServiceWebRole
 
         public void Register(string userName, Uri channelUri)
         {
-            var subscription = SubscriptionCollection.Where(s => s.UserName == userName).FirstOrDefault();
-            if (subscription != null)
+            lock (SubscriptionCollection)
             {
-                subscription.ChannelUri = channelUri;
-            }
-            else
-            {
-                SubscriptionCollection.Add(new Subscription(userName, channelUri));
+                var subscription = SubscriptionCollection.Where(s => s.UserName == userName).FirstOrDefault();
+                if (subscription != null)
+                {
+                    subscription.ChannelUri = channelUri;
+                }
+                else
+                {
+                    SubscriptionCollection.Add(new Subscription(userName, channelUri));
+                }
             }
         }
 
         public void SendRaw(string msgdata)
         {
-            foreach (var s in SubscriptionCollection)
-            {
-                var rawPushMessage = new RawPushNotificationMessage()
+            lock (SubscriptionCollection)
+                foreach (var s in SubscriptionCollection)
                 {
-                    RawData = System.Text.Encoding.ASCII.GetBytes(msgdata),
-                };
-                rawPushMessage.SendAsync(s.ChannelUri);
-            }
+                    var rawPushMessage = new RawPushNotificationMessage()
+                    {
+                        RawData = System.Text.Encoding.ASCII.GetBytes(msgdata),
+                    };
+                    rawPushMessage.SendAsync(s.ChannelUri);
+                }
         }
 
         public void SendToast(string title, string msgdata)
         {
-            foreach (var s in SubscriptionCollection)
-            {
-                var toastMessage = new ToastPushNotificationMessage()
+            lock (SubscriptionCollection)
+                foreach (var s in SubscriptionCollection)
                 {
-                    Title = title,
-                    SubTitle = msgdata,
-                };
-                toastMessage.SendAsync(s.ChannelUri);
-            }
+                    var toastMessage = new ToastPushNotificationMessage()
+                    {
+                        Title = title,
+                        SubTitle = msgdata,
+                    };
+                    toastMessage.SendAsync(s.ChannelUri);
+                }
         }
 
         public void SendTileUpdate(string title, int count, Uri imageURI)
         {
-            foreach (var s in SubscriptionCollection)
-            {
-                var tileMessage = new TilePushNotificationMessage
+            lock (SubscriptionCollection)
+                foreach (var s in SubscriptionCollection)
                 {
-                    Title = title,
-                    BackgroundImageUri = imageURI,
-                    Count = count,
-                };
-                tileMessage.SendAsync(s.ChannelUri);
-            }
+                    var tileMessage = new TilePushNotificationMessage
+                    {
+                        Title = title,
+                        BackgroundImageUri = imageURI,
+                        Count = count,
+                    };
+                    tileMessage.SendAsync(s.ChannelUri);
+                }
         }
     }
 

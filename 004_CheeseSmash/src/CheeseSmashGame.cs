@@ -228,6 +228,9 @@ namespace CheeseSmash
             }
             else
             {
+                // Flicks made in flight are dropped, not kept for the next shot.
+                while (TouchPanel.IsGestureAvailable)
+                    TouchPanel.ReadGesture();
                 if (ballGeom.Position.X + scrollMargin > width) {
                     // When the ball comes within scrollMargin of the right edge, the world is
                     // shifted left by the overshoot. For example, with width 800, margin 80 and
