@@ -114,7 +114,6 @@ namespace CheeseSmash
 
             shelfGeom = GeomFactory.Instance.CreateRectangleGeom(shelfBody, shelfTexture.Width, shelfTexture.Height);
             shelfGeom.RestitutionCoefficient = .3f;
-            shelfGeom.RestitutionCoefficient = .3f;
             shelfGeom.FrictionCoefficient = .5f;
             simulator.Add(shelfGeom);
 
@@ -145,7 +144,6 @@ namespace CheeseSmash
             
 
             ballGeom = GeomFactory.Instance.CreateCircleGeom(ballBody, (ballTexture.Width / 2), 50);
-            ballGeom.RestitutionCoefficient = .3f;
             ballGeom.RestitutionCoefficient = .3f;
             ballGeom.FrictionCoefficient = .5f;
             ballGeom.OnCollision += new CollisionEventHandler(ballHits);
@@ -204,9 +202,7 @@ namespace CheeseSmash
         /// <param name="gameTime">Provides a snapshot of timing values.</param>
         protected override void Update(GameTime gameTime)
         {
-            GamePadState padState = GamePad.GetState(PlayerIndex.One);
-            GamePadButtons buttons = padState.Buttons;
-            if ((buttons.Back == ButtonState.Pressed))
+            if (GamePad.GetState(PlayerIndex.One).Buttons.Back == ButtonState.Pressed)
                 this.Exit();
             if (aimingShot)
             {
@@ -259,10 +255,8 @@ namespace CheeseSmash
         }
         void drawString(string message)
         {
-            // This local width is the left edge that centres the message, not the screen width
-            // field.
-            int width = (int)((this.width - font.MeasureString(message).X)/2);
-            spriteBatch.DrawString(font, message,new Vector2(width,0),Color.White);
+            int left = (int)((width - font.MeasureString(message).X)/2);
+            spriteBatch.DrawString(font, message,new Vector2(left,0),Color.White);
         }
 
         /// <summary>
