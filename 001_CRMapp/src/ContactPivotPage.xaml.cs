@@ -46,8 +46,7 @@ namespace CRMapp
             // long.Parse throws if contactId is not a number.
             if (NavigationContext.QueryString.ContainsKey("contactId"))
             {
-                var c = GetContact(long.Parse(NavigationContext.QueryString["contactId"]));
-                DataContext = c;
+                DataContext = GetContact(long.Parse(NavigationContext.QueryString["contactId"]));
             }
         }
 
@@ -69,12 +68,10 @@ namespace CRMapp
         /// </summary>
         private Contact GetContact(long ContactId)
         {
-            Contact c = (from ct in db.Contacts
-                            where ct.ContactID == ContactId
-                            select ct)
+            return (from ct in db.Contacts
+                    where ct.ContactID == ContactId
+                    select ct)
                      .First();
-
-            return c;
         }
 
         /// <summary>

@@ -12,7 +12,9 @@ namespace CRMapp
         public LeadPivotPage()
         {
             InitializeComponent();
-        }        protected override void OnNavigatedFrom(System.Windows.Navigation.NavigationEventArgs e)
+        }
+
+        protected override void OnNavigatedFrom(System.Windows.Navigation.NavigationEventArgs e)
         {
             base.OnNavigatedFrom(e);
 
