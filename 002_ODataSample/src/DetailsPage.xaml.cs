@@ -31,7 +31,7 @@ namespace ODataSample
                 context = new NorthwindEntities(new Uri("http://localhost:8321/NorthwindDataService.svc/"));
                 // Attaching marks the customer as unchanged, so the later UpdateObject sends only
                 // this one entity.
-                context.AttachTo("Customers", (Customer)DataContext);
+                context.AttachTo("Customers", DataContext);
             }
         }
 
@@ -47,7 +47,7 @@ namespace ODataSample
                 expression.UpdateSource();
             }
 
-            context.UpdateObject((Customer)this.DataContext);
+            context.UpdateObject(this.DataContext);
             context.BeginSaveChanges(SaveChangesOptions.Batch, new AsyncCallback(OnChangesSaved), context);
         }
 
