@@ -60,6 +60,7 @@ namespace MyPushNotificationWCFServiceWebRole
         public void SendRaw(string msgdata)
         {
             lock (SubscriptionCollection)
+            {
                 foreach (var s in SubscriptionCollection)
                 {
                     var rawPushMessage = new RawPushNotificationMessage()
@@ -68,11 +69,13 @@ namespace MyPushNotificationWCFServiceWebRole
                     };
                     rawPushMessage.SendAsync(s.ChannelUri);
                 }
+            }
         }
 
         public void SendToast(string title, string msgdata)
         {
             lock (SubscriptionCollection)
+            {
                 foreach (var s in SubscriptionCollection)
                 {
                     var toastMessage = new ToastPushNotificationMessage()
@@ -82,11 +85,13 @@ namespace MyPushNotificationWCFServiceWebRole
                     };
                     toastMessage.SendAsync(s.ChannelUri);
                 }
+            }
         }
 
         public void SendTileUpdate(string title, int count, Uri imageURI)
         {
             lock (SubscriptionCollection)
+            {
                 foreach (var s in SubscriptionCollection)
                 {
                     var tileMessage = new TilePushNotificationMessage
@@ -97,6 +102,7 @@ namespace MyPushNotificationWCFServiceWebRole
                     };
                     tileMessage.SendAsync(s.ChannelUri);
                 }
+            }
         }
     }
 
