@@ -44,7 +44,7 @@ static class Northwind
 			{
 				// A $batch: one changeset of MERGE requests, each with its Atom entry.
 				string changeset = "changesetresponse_" + Guid.NewGuid();
-				response.StatusCode = 202;
+				response.StatusCode = (int)HttpStatusCode.Accepted;
 				response.ContentType = "multipart/mixed; boundary=batchresponse_" + changeset;
 				answer = "--batchresponse_" + changeset + "\r\nContent-Type: multipart/mixed; boundary=" + changeset + "\r\n\r\n";
 				foreach (Match merge in Regex.Matches(body, @"MERGE \S*Customers\((?:'|%27)(\w+)(?:'|%27)\)[\s\S]*?Content-ID: (\d+)[\s\S]*?(<entry[\s\S]*?</entry>)"))
